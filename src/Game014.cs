@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;using ResourceManager;
+
+/// <summary>
+/// Four-slot card puzzle. Each slot has SlotMaxNum choices, drawn from images under SlotPicPath.
+/// </summary>
+public class Game014 : Game_Base
+{
+		
+	//選項格數
+	public Slot[]	num = new Slot[4];
+	//選項最大數
+	public int 		SlotMaxNum = 6;
+	//圖片位置
+	public string 	SlotPicPath = "Pic\\common\\d_samp_card1_0";
+	//正解
+	public string Ans = "3245";
+	
+	// Use this for initialization
+	void Start () {
+				
+		// Slots are looked up by the name "Slot_" plus their index. A missing one stays null, and
+		// Check then fails on it.
+		for ( int i = 0 ; i < num.Length; i ++ ){
+			Transform tmpT = transform.Find("Slot_"+i);
+			if(tmpT) {
+				Slot tSlot = tmpT.GetComponent<Slot>();
+				num[i] = tSlot;
+				num[i].iMax = SlotMaxNum;
+				num[i].Picture = SlotPicPath;
+			} else {
+				Slot tSlot = null;
+				
+				num[i] =  tSlot;
+			}
+		}
+		FadeIn() ;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	
+	
+	//檢查密碼是否正確
+	public void Check() {
+		if ( GlobalSetting.core ){
+			GlobalSetting.core.aAudio.PlaySE("1",1) ;
+		}
+ 		
+		string sCheckAns = string.Empty;
+		int i = num[0].GetNum();
+		
+		// The four values are joined without separators and compared as text, so slot order
+		// matters.
+		sCheckAns = i.ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
+		
+		if(sCheckAns == Ans) {
+
+            GT.SendMSG2Ctrl("Game_OK");
+		} else {
+			
+			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0000"),0,0,transform) ;
+			
+		 }
+	}
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;using ResourceManager;
+
+/// <summary>
+/// Four-slot card puzzle. Every slot found is limited to SlotMaxNum values.
+/// </summary>
+public class Game016 : Game_Base
+{
+
+	public Slot[] num = new Slot[4];
+	public int SlotMaxNum = 4;
+	public string SlotPicPath = "Pic\\common\\d_samp_card3_0";
+	public string	Ans = "1023";
+	void Start()
+    {
+		// A slot must be named "Slot_" plus its index. If it is absent, the entry is null and
+		// Check cannot read it.
+		for ( int i = 0 ; i < num.Length; i ++ ){
+			Transform tmpT = transform.Find("Slot_"+i);
+			if(tmpT) {
+				Slot tSlot = tmpT.GetComponent<Slot>();
+				num[i] = tSlot;
+				num[i].iMax = SlotMaxNum;
+                num[i].Picture = SlotPicPath;
+			} else {
+				Slot tSlot = null;
+				
+				num[i] =  tSlot;
+			}
+		}
+	
+		FadeIn() ;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	
+	
+	//檢查密碼是否正確
+
+	public void Check()
+    {
+		if ( GlobalSetting.core ){
+			GlobalSetting.core.aAudio.PlaySE("1",1) ;
+		}
+ 		
+		string sCheckAns = string.Empty;
+		int i = num[0].GetNum();
+		
+		// The values are joined in slot order with no separator and compared to Ans as text.
+		sCheckAns = i.ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
+		
+		if(sCheckAns == Ans)
+        {
+            GT.SendMSG2Ctrl("Game_OK");
+		}
+        else
+        {
+			
+			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0000"),0,0,transform) ;
+			
+		 }
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;using ResourceManager;
+
+/// <summary>
+/// Eight-slot code puzzle. The slots are assigned in the Inspector.
+/// </summary>
+public class Game201 : Game_Base
+{
+		
+	//選項格數
+	public Slot[]	num = new Slot[8];
+	//正解
+	public string Ans = "12061991";
+	
+	// Use this for initialization
+	void Start ()
+    {
+		FadeIn() ;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	
+	//檢查密碼是否正確
+	public void Check() {
+		if ( GlobalSetting.core ){
+			GlobalSetting.core.aAudio.PlaySE("1",1) ;
+		}
+ 		
+		string sCheckAns = string.Empty;
+		
+		
+		// Eight values are joined with no separator and compared as text, so a single two-digit
+		// value breaks the match.
+		sCheckAns = num[0].GetNum().ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString()+num[4].GetNum().ToString()+num[5].GetNum().ToString()+num[6].GetNum().ToString()+num[7].GetNum().ToString();
+		
+		if(sCheckAns == Ans) {
+            GT.SendMSG2Ctrl("Game_OK");
+		} else {
+			
+			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0000"),0,0,transform) ;
+		}
+	}
+}
