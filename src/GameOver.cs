@@ -57,8 +57,7 @@ public class GameOver : MonoBehaviour
         CurdStep = EndSteps[iidx];
         LastEndStep = EndSteps[iidx];
 
-        // SaveTime starts at 0 rather than being set here, so the first CompTime in Update
-        // compares against the fixed time since startup.
+        SetTime();
         fadeIn();
 
     }

@@ -8,8 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 
-[System.Serializable]
-public class PurchaseFailure_UnityEvent : UnityEvent<string, string>{}
 
 public enum IAPManager_STATE
 {

@@ -1,0 +1,10 @@
+using System;
+
+public struct TalkItem
+{
+    public int idx;
+    public string charID;
+    public string charName;
+    public string charTalk;
+    public DateTime addTime;
+}

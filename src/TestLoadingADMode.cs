@@ -1,0 +1,5 @@
+public enum TestLoadingADMode
+{
+    NONE = 0,
+    TEST = 1,
+}
