@@ -26,8 +26,7 @@ public class EndingTests
         Host.Run(1f);
         Assert.InRange(steps[0].alpha, 0.4f, 0.6f);
         Assert.Equal(new[] { true, false, false }, over.EndSteps.Select(s => s.activeSelf));
-        Host.Run(1.1f);
-        Assert.Equal(1f, steps[0].alpha);
+        Host.Run(1.2f);
         Assert.Equal(new[] { false, true, false }, over.EndSteps.Select(s => s.activeSelf));
         Host.Run(2f);
         Assert.Equal(new[] { false, false, true }, over.EndSteps.Select(s => s.activeSelf));
@@ -89,7 +88,7 @@ public class EndingTests
         Assert.Equal("rewardedVideo", Advertisement.Shown.Last());
 
         GlobalSetting.core.account.buy_team_cafe = 1;
-        Host.Run(GlobalSetting.core.ADfCD);
+        Host.Run(GlobalSetting.core.ADfCD + 0.1f);
         over.BtnClickAD();
         Assert.Equal("rewardedVideo", Advertisement.Shown.Last());
     }

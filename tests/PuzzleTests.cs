@@ -197,10 +197,10 @@ public class PuzzleTests
         game.Check();
         Assert.Equal(GT.GetText("TextFile/Text/Common", "SYS9998"), Message(game));
         game.Cancel();
-        Host.Run(0.4f * 18 + 0.1f);
+        string over = GT.GetText("TextFile/Text/Common", "SYS9999");
+        Stage.Until(() => Message(game) == over);
         string[] replayed = se.oneShots.Skip(typed).Where(c => c.name.StartsWith("Sound/SE/game21/")).Select(c => c.name.Substring(16)).ToArray();
         Assert.Equal(game.sAns.Split(','), replayed);
-        Assert.Equal(GT.GetText("TextFile/Text/Common", "SYS9999"), Message(game));
         Assert.True(game != null);
 
         ReturnsToTheTalk(game, talk);

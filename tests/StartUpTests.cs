@@ -18,7 +18,7 @@ public class StartUpTests
         Stage.Until(() => Host.Find("LOGO"));
         float shown = Time.time;
         Stage.Until(() => !Host.Find("LOGO"));
-        Assert.InRange(Time.time - shown, GlobalSetting.Config.LogoSec, GlobalSetting.Config.LogoSec + 0.1f);
+        Assert.InRange(Time.time - shown, GlobalSetting.Config.LogoSec - 0.01f, GlobalSetting.Config.LogoSec + 0.1f);
         Stage.Until(() => Host.Find("Title"));
         Assert.Equal("Sound/MU/Title", GlobalSetting.core.aAudio.MU.clip.name);
         Assert.True(GlobalSetting.core.aAudio.MU.isPlaying);

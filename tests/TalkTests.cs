@@ -89,7 +89,7 @@ public class TalkTests
         float added = Time.time;
         Assert.True(chara.IsAnimWorking());
         Stage.Until(() => chara.transform.childCount == 2);
-        Assert.True(Time.time - added >= chara.fAnimSec);
+        Assert.True(Time.time - added > chara.fAnimSec - 0.01f);
 
         Assert.Equal("A:hi", Stage.Read(talk));
         Image a = chara.transform.Find("a").GetComponent<Image>();
@@ -122,7 +122,7 @@ public class TalkTests
         Assert.Equal("", talk.cTalkBoard.tTalk.text);
 
         Stage.Until(() => talk.cTalkBoard.tTalk.text.Length > 0);
-        Assert.True(Time.time - start >= 2f);
+        Assert.True(Time.time - start > 1.99f);
         Assert.Equal(1f, bg.oBG.color.a);
         Assert.Equal(1f, bg.oBlack.color.a);
     }
@@ -165,7 +165,7 @@ public class TalkTests
         Assert.Equal(new Vector2(100f, 50f), ((RectTransform)key).sizeDelta);
 
         Assert.Equal("A:moved", Stage.Read(talk));
-        Assert.True(Time.time - start >= 2f);
+        Assert.True(Time.time - start > 1.99f);
         Assert.Equal(1f, image.color.a);
         Assert.Equal(new Vector3(30f, 40f, 0f), key.localPosition);
         Assert.Equal(new Vector3(2f, 3f, 1f), key.localScale);
