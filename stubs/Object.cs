@@ -50,16 +50,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public override bool Equals(object other)
-        {
-            return other is Object o ? this == o : other == null && IsNull(this);
-        }
-
-        public override int GetHashCode()
-        {
-            return id;
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
@@ -217,17 +207,11 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public int childCount
         {
             get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform newParent)
