@@ -48,7 +48,7 @@ public class Audio : MonoBehaviour
     public void FadeIn(string name, float sec)
     {
         PlayMU(name);
-        MU.volume = 0f;
+        MU.volume = sec > 0f ? 0f : GlobalSetting.Config.AudioMaxVelume;
         fFadeSec = sec;
     }
 

@@ -252,7 +252,7 @@ public class TalkTests
     [Fact]
     public void MusicAndSounds_FadeInStopAndPlay()
     {
-        TalkSys talk = Stage.Play("MUSIC\tRoom\t1", "TALK\tA\ta\tplaying", "MUSICSTOP", "SE\t5\t1", "TALK\tA\ta\tstopped");
+        TalkSys talk = Stage.Play("MUSIC\tRoom\t1", "TALK\tA\ta\tplaying", "MUSICSTOP", "SE\t5\t1", "TALK\tA\ta\tstopped", "MUSIC\tStorm\t0", "TALK\tA\ta\tstorm");
         AudioSource mu = GlobalSetting.core.aAudio.MU;
         Stage.Until(() => mu.clip.name == "Sound/MU/Room");
         Host.Run(0.5f);
@@ -265,5 +265,7 @@ public class TalkTests
         Stage.Read(talk);
         Assert.False(mu.isPlaying);
         Assert.Contains(GlobalSetting.core.aAudio.SE.oneShots, c => c.name == "Sound/SE/5");
+        Stage.Until(() => mu.clip.name == "Sound/MU/Storm");
+        Assert.Equal(GlobalSetting.Config.AudioMaxVelume, mu.volume);
     }
 }
