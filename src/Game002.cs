@@ -16,12 +16,11 @@ public class Game002 : Game_Base
         // Start sets the answer again, so a value set in the inspector has no effect.
         Ans = "1856";
         FadeIn();
-        ResetBoard();
-        // The cap is applied after ResetBoard has already run once with the uncapped value.
         if(PassLong > 8)
         {
             PassLong = 8;
         }
+        ResetBoard();
     }
 
 

@@ -89,8 +89,7 @@ public class Game004 : Game_Base
 				//將拼圖打亂
 								
 				for ( int i = 0 ; i < 24 ; i ++ ){
-					// Random.value can return 1.0, so H would be 24 and fall outside the array.
-					int H = (int)(Random.value*24f);
+					int H = Random.Range(0, 24);
 					// Swapping Nod references moves Num and Dir together, so every piece still
 					// appears exactly once.
 					Nod Tmp = iNum[i];
@@ -106,7 +105,7 @@ public class Game004 : Game_Base
 			//將拼圖打亂
 							
 			for ( int i = 0 ; i < 24 ; i ++ ){
-				int H = (int)(Random.value*24f);
+				int H = Random.Range(0, 24);
 				Nod Tmp = iNum[i];
 				iNum[i] = iNum[H];
 				iNum[H] = Tmp;
@@ -132,7 +131,7 @@ public class Game004 : Game_Base
 	public void Click(string id) {
 		
 		//如果已經拼過了
-		if(GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game004")].ST==1) {
+		if(GlobalSetting.core && GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game004")].ST==1) {
 			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0002"),0,0,transform) ;
 			return;
 		}
@@ -162,8 +161,10 @@ public class Game004 : Game_Base
 		//	檢查遊戲是否已結束
 		if(CheckAns()==1) {
 			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0001"),0,0,transform) ;
-			GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game004")].ST = 1;
-			GlobalSetting.core.aAudio.PlaySE("14",4) ;
+			if(GlobalSetting.core) {
+				GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game004")].ST = 1;
+				GlobalSetting.core.aAudio.PlaySE("14",4) ;
+			}
 			gMark.transform.localPosition = new Vector3(0,1000,0) ;
 			sSave = string.Empty;
 		}

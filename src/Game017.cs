@@ -16,9 +16,9 @@ public class Game017 : Game_Base
 
 	void Start() {
 		FadeIn();
-		ResetBoard ();
 		if (PassLong > 8)
 			PassLong = 8;
+		ResetBoard ();
 	}
 	
 	// Update is called once per frame

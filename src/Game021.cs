@@ -58,9 +58,9 @@ public class Game021 : Game_Base
 			GlobalSetting.core.aAudio.PlaySE("game21/"+s,1);
  			yield return new WaitForSeconds(.4f);
  		}
-		isReplaying = false;
 		GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS9999"),0,0,transform) ;
 		yield return new WaitForSeconds (2f);
+		isReplaying = false;
 
 	}
 

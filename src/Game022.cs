@@ -73,9 +73,7 @@ public class Game022 : Game_Base
 				//將拼圖打亂
 								
 				for ( int i = 0 ; i < iPicsCount ; i ++ ){
-					// The random index must stay in 0–19. A result of 1.0 from Random.value would
-					// give 20.
-					int H = (int)(Random.value*20f);
+					int H = Random.Range(0, 20);
 					Nod Tmp = iNum[i];
 					iNum[i] = iNum[H];
 					iNum[H] = Tmp;

@@ -72,9 +72,7 @@ public class Game203 : Game_Base
 				//將拼圖打亂
 								
 				for ( int i = 0 ; i < GamePicsNumber ; i ++ ){
-					// Random.value can return 1.0, and the resulting index of 15 would be out of
-					// range.
-					int H = (int)(Random.value*(GamePicsNumber));
+					int H = Random.Range(0, GamePicsNumber);
 					// Swapping whole Nod references keeps each piece unique on the board.
 					Nod Tmp = iNum[i];
 					iNum[i] = iNum[H];
@@ -89,7 +87,7 @@ public class Game203 : Game_Base
 			//將拼圖打亂
 							
 			for ( int i = 0 ; i < GamePicsNumber ; i ++ ){
-				int H = (int)(Random.value*(GamePicsNumber));
+				int H = Random.Range(0, GamePicsNumber);
 				Nod Tmp = iNum[i];
 				iNum[i] = iNum[H];
 				iNum[H] = Tmp;
@@ -114,7 +112,7 @@ public class Game203 : Game_Base
 	public void Click(string id) {
 		
 		//如果已經拼過了
-		if(GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game203")].ST==1) {
+		if(GlobalSetting.core && GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game203")].ST==1) {
 			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0002"),0,0,transform) ;
 			return;
 		}
@@ -143,8 +141,10 @@ public class Game203 : Game_Base
 		//	檢查遊戲是否已結束
 		if(CheckAns()==1) {
 			GT.SimpleMSG(GT.GetText("TextFile/Text/Common", "SYS0001"),0,0,transform) ;
-			GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game203")].ST = 1;
-			GlobalSetting.core.aAudio.PlaySE("14",4) ;
+			if(GlobalSetting.core) {
+				GlobalSetting.core.GD.Flag[GlobalSetting.core.GD.FindFlag("Game203")].ST = 1;
+				GlobalSetting.core.aAudio.PlaySE("14",4) ;
+			}
 			gMark.transform.localPosition = new Vector3(0,1000,0) ;
 			sSave = string.Empty;
 		}

@@ -32,10 +32,9 @@ public class Game212 : Game_Base {
 
 		FadeIn ();
 
-		ResetBoard();
-
-		// Runs after ResetBoard, so the first draw uses the unclamped value.
 		if (PassLong > 8) PassLong = 8;
+
+		ResetBoard();
 
 	}
 

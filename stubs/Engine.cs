@@ -69,6 +69,11 @@ namespace UnityEngine
         {
             get { return (float)random.NextDouble(); }
         }
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            return random.Next(minInclusive, maxExclusive);
+        }
     }
 
     public static class Debug

@@ -199,6 +199,8 @@ public class PuzzleTests
         game.Cancel();
         string over = GT.GetText("TextFile/Text/Common", "SYS9999");
         Stage.Until(() => Message(game) == over);
+        game.Check();
+        game.Cancel();
         string[] replayed = se.oneShots.Skip(typed).Where(c => c.name.StartsWith("Sound/SE/game21/")).Select(c => c.name.Substring(16)).ToArray();
         Assert.Equal(game.sAns.Split(','), replayed);
         Assert.True(game != null);
