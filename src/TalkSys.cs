@@ -217,8 +217,7 @@ public class TalkSys : MonoBehaviour
                                 }
 
                                 // WAIT is set before the field count is checked, so a short TALK
-                                // line leaves the talk stuck in WAIT until a click moves it on,
-                                // with iPo never advanced past it.
+                                // line is skipped at the next click.
                                 state = (int)STATE.WAIT;
 
                                 // TALK lines need at least four fields: the command, the character
@@ -227,7 +226,7 @@ public class TalkSys : MonoBehaviour
                                 if (sData[iPo].Length < 4)
                                 {
                                     dumpPrint("Update", " GState.m_State : " + STATE_DSP(state) + " , iPo( " + iPo + " ) , Error: TALK Format Error ");
-                                    return;
+                                    break;
                                 }
                                 cTalkBoard.SetData(sData[iPo][3]);
                                 cCharaBalance.Talk(sData[iPo][2]);
@@ -257,7 +256,7 @@ public class TalkSys : MonoBehaviour
                                 if (sData[iPo].Length != 6)
                                 {
                                     dumpPrint("Update", " GState.m_State : " + STATE_DSP(state) + " , iPo( " + iPo + " ) , Error: CHOICE Format Error ");
-                                    return;
+                                    break;
                                 }
                                 // The two event file names are kept so that ClickChoice_A and
                                 // ClickChoice_B can load the branch the player picks.
@@ -679,20 +678,28 @@ public class TalkSys : MonoBehaviour
     {
         bool isNew = true;
 
-        // Lines that are too short or have no name return before the state changes, so the talk
-        // stays in EFFECT.
+        // Lines that are too short or have no name are skipped.
         if (sProcess.Length < 3)
+        {
+            state = (int)STATE.CHECKEND;
             return;
+        }
 
         string sCommand = sProcess[1];
         Debug.Log("IMG_PROCESS  :" + sCommand);
         if (sCommand == null || sCommand.Length < 2)
+        {
+            state = (int)STATE.CHECKEND;
             return;
+        }
 
 
         string sImgName = sProcess[2];
         if (sImgName == null || sImgName.Length < 1)
+        {
+            state = (int)STATE.CHECKEND;
             return;
+        }
         Debug.Log("IMG_PROCESS sImgName  :" + sImgName);
 
 
@@ -747,7 +754,10 @@ public class TalkSys : MonoBehaviour
                 // ON needs ten fields: x, y, width and height, then alpha from, alpha to, and
                 // time. Position and size are applied only when the image was just created.
                 if (sProcess.Length != 10)
+                {
+                    state = (int)STATE.CHECKEND;
                     return;
+                }
 
                 try
                 {
@@ -870,7 +880,10 @@ public class TalkSys : MonoBehaviour
             case "SCALE":
                 {
                     if (sProcess.Length != 6)
+                    {
+                        state = (int)STATE.CHECKEND;
                         return;
+                    }
                     try
                     {
                         scaleFrom = float.Parse(sProcess[3]);
@@ -903,7 +916,10 @@ public class TalkSys : MonoBehaviour
 
             case "ZOOM_FADE":
                 if (sProcess.Length != 12)
+                {
+                    state = (int)STATE.CHECKEND;
                     return;
+                }
 
                 try
                 {
