@@ -473,6 +473,11 @@ public class GlobalSetting : Link_Base
         Update_Game();
     }
 
+    private void Update()
+    {
+        checkKeyPressEscToQuit();
+    }
+
     private void checkKeyPressEscToQuit()
     {
         // During loading, the logo and the title, Esc does nothing.
@@ -494,7 +499,6 @@ public class GlobalSetting : Link_Base
 
     private void Update_Game()
     {
-        checkKeyPressEscToQuit();
         // While the quit pop-up is open, the state machine is paused completely.
         if (isShowApplicationWaitPopUp)
         {
@@ -789,8 +793,7 @@ public class GlobalData
         Note n = new Note();
         n.noteLabel = noteLabel;
         n.noteData = noteData;
-        // "hh" gives a 12-hour clock with no AM/PM marker, so 1 AM and 1 PM print the same.
-        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd hh:mm:ss"); ;
+        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"); ;
         return n;
     }
 
@@ -857,7 +860,7 @@ public class GlobalData
         n.noteLabel = noteLabel;
         n.noteData = noteData;
 
-        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd hh:mm:ss"); ;
+        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"); ;
 
         // Needs GlobalSetting.core to be set.
         n.noteAt = GlobalSetting.core.getCurRoomForNotebook();
