@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Swap-tile picture puzzle on a 24-cell board. The arrangement survives leaving the scene through

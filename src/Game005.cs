@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Five-slot code puzzle. Each slot's values are limited by SlotMaxNum and drawn from images under

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Code puzzle whose slot count comes from the num array set in the Inspector. Check always reads

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Five-slot digit code puzzle. The slot array size is set in the Inspector.

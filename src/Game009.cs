@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Card-order puzzle. The array has room for eight slots, but Check reads only the first seven.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Four-slot card puzzle. Each slot has SlotMaxNum choices, drawn from images under SlotPicPath.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Keypad puzzle. The typed digits are shown right-aligned in the last PassLong of the eight digit

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using ResourceManager;
-
 /// <summary>
 /// Swap-tile puzzle on a 4x5 board. Its solved state is the flag "Room17Game".
 /// </summary>

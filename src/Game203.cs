@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;using ResourceManager;
+using UnityEngine.UI;
 
 /// <summary>
 /// Swap-tile puzzle with 15 pieces. Its solved state is the flag "Game203", and its board is saved

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-namespace ResourceManager
-{
-}
-
 public class ResourceTool
 {
     public class ImgPrefab
