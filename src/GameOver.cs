@@ -69,7 +69,7 @@ public class GameOver : MonoBehaviour
     /// </summary>
     public void fadeIn()
     {
-        curCanvasGroup = CurdStep.GetComponent<CanvasGroup>() as CanvasGroup;
+        curCanvasGroup = CurdStep.GetComponent<CanvasGroup>();
         Print("GameOver : fadeIn(" + iidx + ") curCanvasGroup = " + curCanvasGroup);
 
         curCanvasGroup.alpha = 0;

@@ -20,13 +20,13 @@ public class RelaseResource : MonoBehaviour
     {
         GlobalSetting.core.Print("RelaseResource.OnDestroy...........");
         // The components' textures are unloaded through Resources.UnloadAsset.
-        RawImage[] oImg1s = this.GetComponents<RawImage>() as RawImage[];
+        RawImage[] oImg1s = this.GetComponents<RawImage>();
         foreach (RawImage oImgs in oImg1s)
         {
             Resources.UnloadAsset(oImgs.texture);
         }
 
-        RawImage[] oImgs2 = this.GetComponentsInChildren<RawImage>() as RawImage[];
+        RawImage[] oImgs2 = this.GetComponentsInChildren<RawImage>();
         foreach (RawImage oImgs in oImgs2)
         {
             Resources.UnloadAsset(oImgs.texture);

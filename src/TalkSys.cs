@@ -736,7 +736,7 @@ public class TalkSys : MonoBehaviour
             oImgObject.layer = 5; // UI
             oImgObject.name = sImgName;
             oImgObject.transform.SetParent(cBG2.transform);
-            Image oImage = oImgObject.AddComponent<Image>() as Image;
+            Image oImage = oImgObject.AddComponent<Image>();
             oImage.overrideSprite = oTexture2D;
 
             imgDictionary.Add(sImgName, oImgObject);
@@ -779,7 +779,7 @@ public class TalkSys : MonoBehaviour
 
                 if (isNew)
                 {
-                    oImgObject.transform.localPosition = new Vector3((float)ix, (float)iy, 0f);
+                    oImgObject.transform.localPosition = new Vector3(ix, iy, 0f);
                     oImgObject.transform.localScale = new Vector3(1f, 1f, 1f);
                     (oImgObject.transform as RectTransform).sizeDelta = new Vector2(iWidth, iHeight);
                 }
@@ -866,7 +866,7 @@ public class TalkSys : MonoBehaviour
                     return;
                 }
 
-                Vector3 vec = new Vector3((float)ix, (float)iy, 0f);
+                Vector3 vec = new Vector3(ix, iy, 0f);
 
                 LeanTween.moveLocal(oImgObject.gameObject, vec, fTime)
                     .setEase(LeanTweenType.linear)
@@ -904,7 +904,7 @@ public class TalkSys : MonoBehaviour
                     }
 
                     // The two scale values become the X and Y target scales, with Z fixed at 1.
-                    LeanTween.scale(oImgObject.gameObject, new Vector3((float)scaleFrom, (float)scaleTo, 1), fTime)
+                    LeanTween.scale(oImgObject.gameObject, new Vector3(scaleFrom, scaleTo, 1), fTime)
                 .setEase(LeanTweenType.linear)
                 .setOnComplete(() =>
                 {
@@ -942,13 +942,13 @@ public class TalkSys : MonoBehaviour
                 Debug.Log("scale From :" + scaleFrom + "   ,  To :" + scaleTo);
                 Debug.Log("fTime :" + fTime);
 
-                oImgObject.transform.localPosition = new Vector3((float)ix, (float)iy, 0f);
-                oImgObject.transform.localScale = new Vector3((float)scaleFrom, (float)scaleFrom, (float)scaleFrom);
+                oImgObject.transform.localPosition = new Vector3(ix, iy, 0f);
+                oImgObject.transform.localScale = new Vector3(scaleFrom, scaleFrom, scaleFrom);
                 (oImgObject.transform as RectTransform).sizeDelta = new Vector2(iWidth, iHeight);
 
                 // Only the alpha tween has a completion callback, so the script waits for the
                 // fade, not the scale.
-                LeanTween.scale(oImgObject.gameObject, new Vector3((float)scaleTo, (float)scaleTo, (float)scaleTo), fTime)
+                LeanTween.scale(oImgObject.gameObject, new Vector3(scaleTo, scaleTo, scaleTo), fTime)
             .setEase(LeanTweenType.linear);
 
                 LeanTween.value(oImgObject.gameObject, setSpriteAlpha, alphaFrom, alphaTo, fTime).
