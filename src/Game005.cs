@@ -26,14 +26,11 @@ public class Game005 : Game_Base
 		for ( int i = 0 ; i < 5 ; i ++ ){
 			Transform tmpT = transform.Find("Slot_"+i);
 		if(tmpT) {
-			Slot tSlot = tmpT.GetComponent<Slot>();
-			num[i] = tSlot;
+			num[i] = tmpT.GetComponent<Slot>();
 			num[i].iMax = SlotMaxNum;
 			num[i].Picture = SlotPicPath;
 		} else {
-			Slot tSlot = null;
-			
-			num[i] =  tSlot;
+			num[i] = null;
 		}
 		}
 		

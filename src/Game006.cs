@@ -26,14 +26,11 @@ public class Game006 : Game_Base
 		for ( int i = 0 ; i < num.Length; i ++ ){
 			Transform tmpT = transform.Find("Slot_"+i);
 			if(tmpT) {
-				Slot tSlot = tmpT.GetComponent<Slot>();
-				num[i] = tSlot;
+				num[i] = tmpT.GetComponent<Slot>();
 				num[i].iMax = SlotMaxNum;
 				num[i].Picture = SlotPicPath;
 			} else {
-				Slot tSlot = null;
-				
-				num[i] =  tSlot;
+				num[i] = null;
 			}
 		}
 	
@@ -56,11 +53,10 @@ public class Game006 : Game_Base
 		}
  		
 		string sCheckAns = string.Empty;
-		int i = num[0].GetNum();
 		
 		// The values are joined with no separator, so each slot has to give a single digit for the
 		// length to match Ans.
-		sCheckAns = i.ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
+		sCheckAns = num[0].GetNum().ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
 		
 		if(sCheckAns == Ans) {
 

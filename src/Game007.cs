@@ -25,14 +25,11 @@ public class Game007 : Game_Base
 		for ( int i = 0 ; i < num.Length; i ++ ){
 			Transform tmpT = transform.Find("Slot_"+i);
 			if(tmpT) {
-				Slot tSlot = tmpT.GetComponent<Slot>();
-				num[i] = tSlot;
+				num[i] = tmpT.GetComponent<Slot>();
 				num[i].iMax = SlotMaxNum;
 				num[i].Picture = SlotPicPath;
 			} else {
-				Slot tSlot = null;
-				
-				num[i] =  tSlot;
+				num[i] = null;
 			}
 		}
 	

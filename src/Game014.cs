@@ -24,14 +24,11 @@ public class Game014 : Game_Base
 		for ( int i = 0 ; i < num.Length; i ++ ){
 			Transform tmpT = transform.Find("Slot_"+i);
 			if(tmpT) {
-				Slot tSlot = tmpT.GetComponent<Slot>();
-				num[i] = tSlot;
+				num[i] = tmpT.GetComponent<Slot>();
 				num[i].iMax = SlotMaxNum;
 				num[i].Picture = SlotPicPath;
 			} else {
-				Slot tSlot = null;
-				
-				num[i] =  tSlot;
+				num[i] = null;
 			}
 		}
 		FadeIn() ;
@@ -51,11 +48,10 @@ public class Game014 : Game_Base
 		}
  		
 		string sCheckAns = string.Empty;
-		int i = num[0].GetNum();
 		
 		// The four values are joined without separators and compared as text, so slot order
 		// matters.
-		sCheckAns = i.ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
+		sCheckAns = num[0].GetNum().ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
 		
 		if(sCheckAns == Ans) {
 

@@ -24,16 +24,13 @@ public class Game020 : Game_Base
 			Transform tmpT = transform.Find("Slot_"+i);
 			if(tmpT)
             {
-				Slot tSlot = tmpT.GetComponent<Slot>();
-				num[i] = tSlot;
+				num[i] = tmpT.GetComponent<Slot>();
 				num[i].iMax = SlotMaxNum;
 				num[i].Picture = SlotPicPath;
 			}
 			else
             {
-				Slot tSlot = null;
-				
-				num[i] =  tSlot;
+				num[i] = null;
 			}
         }
 		FadeIn() ;

@@ -77,9 +77,8 @@ public class Game021 : Game_Base
 		if (isReplaying)
 			return;
 
-		string student2 = m_GameData.text;
 		// Spaces are removed, so "8 , 5" becomes "8,5" to match sAns.
-		string sCheckAns = student2.Replace(" ", string.Empty);
+		string sCheckAns = m_GameData.text.Replace(" ", string.Empty);
 		GlobalSetting.core.aAudio.PlaySE("1",1);
 
 		if(sCheckAns.CompareTo(sAns)==0)

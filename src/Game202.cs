@@ -32,10 +32,9 @@ public class Game202 : Game_Base
 		}
  		
 		string sCheckAns = string.Empty;
-		int i = num[0].GetNum();
 		
 		// The four values are joined in order without separators and compared to Ans as text.
-		sCheckAns = i.ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
+		sCheckAns = num[0].GetNum().ToString()+num[1].GetNum().ToString()+num[2].GetNum().ToString()+num[3].GetNum().ToString();
 		
 		if(sCheckAns == Ans) {
 

@@ -793,7 +793,7 @@ public class GlobalData
         Note n = new Note();
         n.noteLabel = noteLabel;
         n.noteData = noteData;
-        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"); ;
+        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
         return n;
     }
 
@@ -860,7 +860,7 @@ public class GlobalData
         n.noteLabel = noteLabel;
         n.noteData = noteData;
 
-        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"); ;
+        n.noteTimestamp = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
 
         // Needs GlobalSetting.core to be set.
         n.noteAt = GlobalSetting.core.getCurRoomForNotebook();

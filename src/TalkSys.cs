@@ -118,8 +118,6 @@ public class TalkSys : MonoBehaviour
         {
             case (int)STATE.PROC:
             {
-                string sTalkLog = string.Empty;
-
                 // Once the cursor passes the last line of the script the talk is reported complete
                 // and the state becomes CLOSE, so an empty script closes on its first frame.
                 if (iPo >= sData.Count)
@@ -128,11 +126,6 @@ public class TalkSys : MonoBehaviour
                 }
                 else
                 {
-                    // Builds a space-joined copy of the whole command line; it is only assembled
-                    // here and not read later in this block.
-                    for (int i = 0; i < sData[iPo].Length; i++)
-                        sTalkLog += sData[iPo][i] + " ";
-
                     switch (sData[iPo][0])
                     {
                         case "CLOSE_LOADING":
