@@ -36,21 +36,21 @@ public class Game002 : Game_Base
     /// </summary>
     public void ResetBoard()
     {
-        int index = PassLong - InputAns.Length;
+        int HideLong = PassLong - InputAns.Length;
 
-        int t = 0;
+        int order = 0;
         for (int i = num.Length-PassLong; i < num.Length; i++)
         {
-            if(i< num.Length - PassLong + index) 
+            if(i< num.Length - PassLong + HideLong) 
             {
                 num[i].gameObject.SetActive(false);
             }
             else
             {
                 num[i].gameObject.SetActive(true);
-                num[i].overrideSprite = ResourceTool.ImgPrefab.loadSprite("Pic/Common/e_num__" + InputAns[t]);
+                num[i].overrideSprite = ResourceTool.ImgPrefab.loadSprite("Pic/Common/e_num__" + InputAns[order]);
 
-                t++;
+                order++;
             }
         }
     }

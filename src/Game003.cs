@@ -22,8 +22,8 @@ public class Game003 : Game_Base
     {
         // Treats the four slots as decimal place values. Slots reading 2, 4, 7, 6 give 2476. A
         // slot value of 10 or more would carry into the next place.
-        int CP = num[0].GetNum() * 1000 + num[1].GetNum() * 100 + num[2].GetNum() * 10 + num[3].GetNum();
-        if (CP == Ans)
+        int iCheckAns = num[0].GetNum() * 1000 + num[1].GetNum() * 100 + num[2].GetNum() * 10 + num[3].GetNum();
+        if (iCheckAns == Ans)
         {
             GT.SendMSG2Ctrl("Game_OK");
         }

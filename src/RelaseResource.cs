@@ -20,16 +20,16 @@ public class RelaseResource : MonoBehaviour
     {
         GlobalSetting.core.Print("RelaseResource.OnDestroy...........");
         // The components' textures are unloaded through Resources.UnloadAsset.
-        RawImage[] oImg1s = this.GetComponents<RawImage>();
-        foreach (RawImage oImgs in oImg1s)
+        RawImage[] oImgs = this.GetComponents<RawImage>();
+        foreach (RawImage oImg in oImgs)
         {
-            Resources.UnloadAsset(oImgs.texture);
+            Resources.UnloadAsset(oImg.texture);
         }
 
-        RawImage[] oImgs2 = this.GetComponentsInChildren<RawImage>();
-        foreach (RawImage oImgs in oImgs2)
+        RawImage[] oChildImgs = this.GetComponentsInChildren<RawImage>();
+        foreach (RawImage oImg in oChildImgs)
         {
-            Resources.UnloadAsset(oImgs.texture);
+            Resources.UnloadAsset(oImg.texture);
         }
 
         Resources.UnloadUnusedAssets();

@@ -722,15 +722,15 @@ public class TalkSys : MonoBehaviour
         {
             // The first time a name is used, a UI-layer Image is made under the background from
             // Pic/Img/<name> and stored by that name.
-            Sprite oTexture2D = ResourceTool.ImgPrefab.loadSprite(IMG_PATH + "/" + sImgName);
-            Debug.Log("IMG_PROCESS oTexture2D :" + oTexture2D);
+            Sprite oSprite = ResourceTool.ImgPrefab.loadSprite(IMG_PATH + "/" + sImgName);
+            Debug.Log("IMG_PROCESS oSprite :" + oSprite);
 
             oImgObject = new GameObject();
             oImgObject.layer = 5; // UI
             oImgObject.name = sImgName;
             oImgObject.transform.SetParent(cBG2.transform);
             Image oImage = oImgObject.AddComponent<Image>();
-            oImage.overrideSprite = oTexture2D;
+            oImage.overrideSprite = oSprite;
 
             imgDictionary.Add(sImgName, oImgObject);
         }
