@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Game022 : Game_Base
 {
-	private const int iPicsCount = (4*5);
+	private const int iPicsCount = 4*5;
 	bool 			bRotate = false;
 	public GameObject gMark;
 	
@@ -25,7 +25,7 @@ public class Game022 : Game_Base
 	
 	string sSave = string.Empty;
 	private const string sGameID = "022";
-	private const string sGameFlag = ("Room17" + "Game");
+	private const string sGameFlag = "Room17Game";
 	private const string sPicsPfrefix = "/Puzzle_0";
 	// Use this for initialization
 	void Start () {
@@ -71,7 +71,7 @@ public class Game022 : Game_Base
 				//將拼圖打亂
 								
 				for ( int i = 0 ; i < iPicsCount ; i ++ ){
-					int H = Random.Range(0, 20);
+					int H = Random.Range(0, iPicsCount);
 					Nod Tmp = iNum[i];
 					iNum[i] = iNum[H];
 					iNum[H] = Tmp;
@@ -83,7 +83,7 @@ public class Game022 : Game_Base
 		//重繪
 		for ( int i = 0 ; i < iPicsCount ; i ++ ){
 			// Image files are numbered from 1. Piece 0 loads "Game/022/Puzzle_001".
-			iPic[i].texture = Resources.Load("Game/022"+sPicsPfrefix+(iNum[i].Num+1).ToString("00")) as Texture;
+			iPic[i].texture = Resources.Load("Game/"+sGameID+sPicsPfrefix+(iNum[i].Num+1).ToString("00")) as Texture;
 		}
 		
 	}
@@ -115,8 +115,8 @@ public class Game022 : Game_Base
 			iNum[iS] = Tmp;
 			
 			//重繪
-			iPic[iH].texture = Resources.Load("Game/022"+sPicsPfrefix+(iNum[iH].Num+1).ToString("00")) as Texture;
-			iPic[iS].texture = Resources.Load("Game/022"+sPicsPfrefix+(iNum[iS].Num+1).ToString("00")) as Texture;
+			iPic[iH].texture = Resources.Load("Game/"+sGameID+sPicsPfrefix+(iNum[iH].Num+1).ToString("00")) as Texture;
+			iPic[iS].texture = Resources.Load("Game/"+sGameID+sPicsPfrefix+(iNum[iS].Num+1).ToString("00")) as Texture;
 			
 			//清除選擇的圖塊
 			gMark.transform.localPosition = new Vector3(0,1000,0) ;

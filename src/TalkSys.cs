@@ -473,7 +473,7 @@ public class TalkSys : MonoBehaviour
 
                                 // The background fades in over two seconds; the script only
                                 // resumes when the tween finishes and sets CHECKEND.
-                                LeanTween.value(gameObject, updateBG2FadeIn, 0, 1, 2.0f).
+                                LeanTween.value(gameObject, updateBG2FadeIn, 0, 1, GlobalSetting.Config.BG2FadeIn).
                                     setEase(LeanTweenType.linear).
                                     setOnComplete(() =>
                                     {
